@@ -1,0 +1,29 @@
+using UnityEngine;
+using RGSK;
+
+public class AutoRespawn : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+
+	void OnCollisionEnter(Collision other)
+	{
+		// Player-tagged objects respawn through PlayerControl. Anything else is respawned as an
+		// opponent.
+		if (other.gameObject.tag == "Player")
+		{
+			other.gameObject.GetComponent<PlayerControl>().Respawn();
+		}
+		else
+		{
+			other.gameObject.GetComponent<OpponentControl>().RespawnRacer();
+		}
+	}
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+}
