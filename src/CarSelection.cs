@@ -48,6 +48,7 @@ public class CarSelection : MonoBehaviour
 		// With nothing saved, GetInt returns 0, so the first car shows.
 		index = PlayerPrefs.GetInt("LastUnlocked");
 		AvailableCash = PlayerPrefs.GetInt("Currency");
+		SoundVolumeSetting();
 		CurrentIndex(index);
 		CheckAllCars();
 	}
