@@ -147,7 +147,7 @@ public class LevelProgression : MonoBehaviour
 			// older levels never advances progress.
 			if (levelSelected == PlayerPrefs.GetInt (levelPrefName) && levelSelected < 4) {
 				PlayerPrefs.SetInt (levelPrefName, PlayerPrefs.GetInt (levelPrefName) + 1);
-			} else if (modeSelected == PlayerPrefs.GetInt ("Mode")) {
+			} else if (levelSelected == 4 && modeSelected == PlayerPrefs.GetInt ("Mode")) {
 				PlayerPrefs.SetInt ("Mode", modeSelected + 1);
 			}
 			ActivatingMyPanels(2);
