@@ -5,16 +5,6 @@ using Xunit;
 
 public class GamePlayTests : GameTest
 {
-	static AudioSource Source (string name)
-	{
-		return O (name).GetComponent<AudioSource> ();
-	}
-
-	static string TextOf (string name)
-	{
-		return O (name).GetComponent<Text> ().text;
-	}
-
 	void Finish (int medal, int rank, int time)
 	{
 		Do ("LevelProgression.LevelCompletePositions " + rank + " P" + rank, "LevelProgression.LevelCompleteMedals " + medal,

@@ -68,9 +68,14 @@ public abstract class GameTest : IDisposable
 		return O (name).activeInHierarchy;
 	}
 
-	protected static float Volume (string name)
+	protected static AudioSource Source (string name)
 	{
-		return O (name).GetComponent<AudioSource> ().volume;
+		return O (name).GetComponent<AudioSource> ();
+	}
+
+	protected static string TextOf (string name)
+	{
+		return O (name).GetComponent<UnityEngine.UI.Text> ().text;
 	}
 
 	protected string Output ()

@@ -10,8 +10,8 @@ public class MainMenuTests : GameTest
 	{
 		Boot ();
 		Assert.Equal (1, PlayerPrefs.GetInt ("Car0"));
-		Assert.Equal (0.5f, Volume ("Main Camera"));
-		Assert.Equal (0.5f, Volume ("MenuSound"));
+		Assert.Equal (0.5f, Source ("Main Camera").volume);
+		Assert.Equal (0.5f, Source ("MenuSound").volume);
 		Assert.Equal (0.5f, O ("SoundFill").GetComponent<Image> ().fillAmount);
 		Assert.True (Active ("HomePanel") && Active ("RemoveAds"));
 		Assert.False (Active ("SettingsPanel") || Active ("ExitPanel"));
@@ -21,8 +21,8 @@ public class MainMenuTests : GameTest
 	public void OpensWithSavedVolumesAndHidesRemoveAdsOnceBought ()
 	{
 		Boot ("StartMusicVolume int 1", "MusicVolume float 0.3", "StartSoundVolume int 1", "SoundVolume float 0.7");
-		Assert.Equal (0.3f, Volume ("Main Camera"));
-		Assert.Equal (0.7f, Volume ("MenuSound"));
+		Assert.Equal (0.3f, Source ("Main Camera").volume);
+		Assert.Equal (0.7f, Source ("MenuSound").volume);
 		Assert.Equal (0.3f, O ("MusicFill").GetComponent<Image> ().fillAmount);
 		PluginsInitialization.isRemoveAds = true;
 		Do ("show");
@@ -52,8 +52,8 @@ public class MainMenuTests : GameTest
 		Boot ();
 		Program.Run (new StringReader ("set MusicSlider 0.8\nset SoundSlider 0.2"));
 		Program.Boot (prefsFile);
-		Assert.Equal (0.8f, Volume ("Main Camera"));
-		Assert.Equal (0.2f, Volume ("MenuSound"));
+		Assert.Equal (0.8f, Source ("Main Camera").volume);
+		Assert.Equal (0.2f, Source ("MenuSound").volume);
 		Assert.Equal (0.2f, O ("SoundFill").GetComponent<Image> ().fillAmount);
 	}
 
@@ -62,10 +62,10 @@ public class MainMenuTests : GameTest
 	{
 		Boot ();
 		Do ("MainMenu.BtnEvents Sounds", "MainMenu.BtnEvents Music");
-		Assert.True (O ("MenuSound").GetComponent<AudioSource> ().mute);
+		Assert.True (Source ("MenuSound").mute);
 		Assert.True (Camera.main.GetComponent<AudioSource> ().mute);
 		Do ("MainMenu.BtnEvents Sounds", "MainMenu.BtnEvents Music");
-		Assert.False (O ("MenuSound").GetComponent<AudioSource> ().mute);
+		Assert.False (Source ("MenuSound").mute);
 		Assert.False (Camera.main.GetComponent<AudioSource> ().mute);
 	}
 
@@ -123,7 +123,7 @@ public class ModeSelectionTests : GameTest
 		Do ("MainMenu.BtnEvents Play");
 		Assert.True (Active ("ModePlay0") && Active ("ModePlay1") && Active ("ModeVideo2") && Active ("ModeLocked2") && Active ("ModeLock3"));
 		Assert.False (Active ("ModePlay2") || Active ("ModeVideo3") || Active ("ModeLocked1"));
-		Assert.Equal ("2", O ("VideosLeft2").GetComponent<Text> ().text);
+		Assert.Equal ("2", TextOf ("VideosLeft2"));
 	}
 
 	[Fact]
@@ -132,7 +132,7 @@ public class ModeSelectionTests : GameTest
 		Boot ("Mode int 3");
 		Do ("MainMenu.BtnEvents Play");
 		Assert.True (Active ("ModePlay3"));
-		Assert.Equal ("2", O ("VideosLeft0").GetComponent<Text> ().text);
+		Assert.Equal ("2", TextOf ("VideosLeft0"));
 	}
 
 	[Fact]
@@ -153,7 +153,7 @@ public class ModeSelectionTests : GameTest
 		Boot ();
 		Do ("MainMenu.BtnEvents Play", "ModeSelection.ShowRewardedVideo");
 		Assert.Equal (1, PlayerPrefs.GetInt ("RewardVideoCount"));
-		Assert.Equal ("1", O ("VideosLeft1").GetComponent<Text> ().text);
+		Assert.Equal ("1", TextOf ("VideosLeft1"));
 		Do ("ModeSelection.ShowRewardedVideo");
 		Assert.Equal (1, PlayerPrefs.GetInt ("Mode"));
 		Assert.Equal (0, PlayerPrefs.GetInt ("RewardVideoCount"));

@@ -18,9 +18,9 @@ public class LevelSelectionTests : GameTest
 		Assert.False (Active ("Lock2"));
 		Assert.True (Active ("Lock3") && Active ("LevelVideo3") && Active ("LevelPlay2"));
 		Assert.True (Active ("Medal0Gold") && Active ("Medal1Bronze") && Active ("Medal2None"));
-		Assert.Equal ("02:05", O ("Time0").GetComponent<Text> ().text);
-		Assert.Equal ("", O ("Time1").GetComponent<Text> ().text);
-		Assert.Equal ("1st", O ("Place0").GetComponent<Text> ().text);
+		Assert.Equal ("02:05", TextOf ("Time0"));
+		Assert.Equal ("", TextOf ("Time1"));
+		Assert.Equal ("1st", TextOf ("Place0"));
 		Assert.Equal ("LevelPressed2", O ("Level2").GetComponent<Image> ().sprite.name);
 		Assert.Equal (0f, Get<RectTransform> ().offsetMin.x);
 	}
@@ -41,8 +41,8 @@ public class LevelSelectionTests : GameTest
 		Open (mode, key + "Level int 1", key + "Time1 int 61", key + "Position1 string 2nd", key + "Medals1 int 2");
 		Assert.Equal ("LevelSelection" + mode, Engine.scene);
 		Assert.True (Active ("LevelPlay1") && Active ("LevelVideo2"));
-		Assert.Equal ("01:01", O ("Time1").GetComponent<Text> ().text);
-		Assert.Equal ("2nd", O ("Place1").GetComponent<Text> ().text);
+		Assert.Equal ("01:01", TextOf ("Time1"));
+		Assert.Equal ("2nd", TextOf ("Place1"));
 		Assert.True (Active ("Medal1Silver"));
 	}
 
@@ -83,11 +83,6 @@ public class VehicleSelectionTests : GameTest
 		Do ("MainMenu.BtnEvents Play", "ModeSelection.SelectMode 0", "LevelSelection.makeLevelSelected 0");
 	}
 
-	static string TextOf (string name)
-	{
-		return O (name).GetComponent<Text> ().text;
-	}
-
 	[Fact]
 	public void OpensOnTheLastCarWithItsDetailsAndSavedVolumes ()
 	{
@@ -98,8 +93,8 @@ public class VehicleSelectionTests : GameTest
 		Assert.Equal ("Sport", TextOf ("Model"));
 		Assert.Equal ("300", TextOf ("Cash"));
 		Assert.Equal (0.6, O ("Speed").GetComponent<Image> ().fillAmount, 3);
-		Assert.Equal (0.3f, Volume ("Main Camera"));
-		Assert.Equal (0.5f, Volume ("CarSound"));
+		Assert.Equal (0.3f, Source ("Main Camera").volume);
+		Assert.Equal (0.5f, Source ("CarSound").volume);
 		var turntable = O ("Turntable").transform;
 		Do ("wait 1");
 		Assert.Equal (30f, turntable.eulerAngles.z, 3);
