@@ -10,13 +10,12 @@ public class AutoRespawn : MonoBehaviour {
 
 	void OnCollisionEnter(Collision other)
 	{
-		// Player-tagged objects respawn through PlayerControl. Anything else is respawned as an
-		// opponent.
+		// Player-tagged objects respawn through PlayerControl, opponents through OpponentControl.
 		if (other.gameObject.tag == "Player")
 		{
 			other.gameObject.GetComponent<PlayerControl>().Respawn();
 		}
-		else
+		else if (other.gameObject.GetComponent<OpponentControl>() != null)
 		{
 			other.gameObject.GetComponent<OpponentControl>().RespawnRacer();
 		}

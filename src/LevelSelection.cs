@@ -309,8 +309,8 @@ public class LevelSelection : MonoBehaviour
   }
 
 	/// <summary>
-	/// The first call, from Start, only highlights; later calls, from taps, also play the click and
-	/// open car selection.
+	/// The first call, from Start or the Cross button, only highlights; later calls, from taps, also
+	/// play the click and open car selection.
 	/// </summary>
 	public void makeLevelSelected(int level_no)
 	{
@@ -318,7 +318,6 @@ public class LevelSelection : MonoBehaviour
 		if (level_no <= val)
 		{
 			if (isFirstTime) {
-				ad.PlayOneShot (btnclick);
 				ShowLevelSelectedSprite (level_no);
 				index = level_no;
 				Select ();
@@ -346,6 +345,7 @@ public class LevelSelection : MonoBehaviour
 		ad.PlayOneShot (btnclick);
 		if (name == "Cross") {
 			LevelLocked.SetActive (false);
+			isFirstTime = false;
 			SetTheLastUnlockedLevel ();
 		} else if (name == "Back") {
 			SceneManager.LoadScene ("ModeSelection");

@@ -38,6 +38,8 @@ public class MainMenu : MonoBehaviour {
 			btn.SetActive (false);
 		}
 		SoundVolumeSetting ();
+		ad.mute = PlayerPrefs.GetInt ("SoundSystem") == 1;
+		Camera.main.GetComponent<AudioSource> ().mute = PlayerPrefs.GetInt ("MusicSystem") == 1;
 		if (PlayerPrefs.GetInt ("StartMusicVolume") == 0) {
 			Camera.main.GetComponent<AudioSource> ().volume = 0.5f;
 			musics.value = 0.5f;

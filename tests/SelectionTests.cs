@@ -56,9 +56,10 @@ public class LevelSelectionTests : GameTest
 		Assert.Equal ("VehicleSelection", Engine.scene);
 		Assert.Equal (0, LevelSelection.levelSelected);
 		Do ("CarSelection.Back", "LevelSelection.ChangeEvents Cross");
-		Assert.Equal ("VehicleSelection", Engine.scene);
-		Assert.Equal (1, LevelSelection.levelSelected);
-		Do ("CarSelection.Back", "LevelSelection.ChangeEvents Back");
+		Assert.Equal ("LevelSelection0", Engine.scene);
+		Assert.False (Active ("LevelLockedPanel"));
+		Assert.Equal ("LevelPressed1", O ("Level1").GetComponent<Image> ().sprite.name);
+		Do ("LevelSelection.ChangeEvents Back");
 		Assert.Equal ("ModeSelection", Engine.scene);
 	}
 
