@@ -27,7 +27,7 @@ public class LevelSelection : MonoBehaviour
 	public AudioClip btnclick;
 	public GameObject[] WatchVideoBtns;
 	public RectTransform Content;
-	bool isFirstTime;
+	bool isLastLevelHighlighted;
 	public static bool isTimeUp;
 	public Text[] Position;
 	public GameObject[] LockedImage;
@@ -101,10 +101,10 @@ public class LevelSelection : MonoBehaviour
 		}
 
 		//reward video
-		int newVal = val + 1;
+		int nextLevel = val + 1;
 		for (int a = 0; a < RewardVideoButton.Length; a++) 
 		{
-			if (a == newVal) 
+			if (a == nextLevel) 
 			{
 				RewardVideoButton [a].SetActive (true);
 			} 
@@ -232,8 +232,7 @@ public class LevelSelection : MonoBehaviour
 				// Seconds become mm:ss, e.g. 125 gives 2 minutes, 5 seconds, shown as "02:05".
 				int minutes = Mathf.FloorToInt (PlayerPrefs.GetInt (timePrefName + a) / 60f);
 				int seconds = Mathf.FloorToInt (PlayerPrefs.GetInt (timePrefName + a) - minutes * 60);
-				string prettyTime = string.Format ("{00:00}:{01:00}", minutes, seconds);
-				timmer [a].text = prettyTime.ToString ();
+				timmer [a].text = string.Format ("{00:00}:{01:00}", minutes, seconds);
 			}
 		}
 	}
@@ -317,7 +316,7 @@ public class LevelSelection : MonoBehaviour
 		int val = PlayerPrefs.GetInt (levelPrefName);
 		if (level_no <= val)
 		{
-			if (isFirstTime) {
+			if (isLastLevelHighlighted) {
 				ShowLevelSelectedSprite (level_no);
 				index = level_no;
 				Select ();
@@ -325,7 +324,7 @@ public class LevelSelection : MonoBehaviour
 				ShowLevelSelectedSprite (level_no);
 				index = level_no;
 			}
-			isFirstTime = true;
+			isLastLevelHighlighted = true;
 		}
 	}
 
@@ -345,7 +344,7 @@ public class LevelSelection : MonoBehaviour
 		ad.PlayOneShot (btnclick);
 		if (name == "Cross") {
 			LevelLocked.SetActive (false);
-			isFirstTime = false;
+			isLastLevelHighlighted = false;
 			SetTheLastUnlockedLevel ();
 		} else if (name == "Back") {
 			SceneManager.LoadScene ("ModeSelection");
