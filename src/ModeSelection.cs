@@ -84,8 +84,8 @@ public class ModeSelection : MonoBehaviour {
   {
     if (!PluginsInitialization.isRewarded)
     {
-		int newVal = PlayerPrefs.GetInt("Mode")+1;
-		if(PlayerPrefs.GetInt("RewardVideoCount") >= noOfVideos[newVal]-1)
+		int nextMode = PlayerPrefs.GetInt("Mode")+1;
+		if(PlayerPrefs.GetInt("RewardVideoCount") >= noOfVideos[nextMode]-1)
 		{
 			PlayerPrefs.SetInt("RewardVideoCount",0);
 			PlayerPrefs.SetInt("Mode", PlayerPrefs.GetInt("Mode") + 1);
@@ -144,10 +144,10 @@ public class ModeSelection : MonoBehaviour {
     }
 
     //reward video
-    int newVal = val + 1;
+    int nextMode = val + 1;
     for (int a = 0; a < RewardVideoButton.Length; a++)
     {
-      if (a == newVal)
+      if (a == nextMode)
       {
         RewardVideoButton[a].SetActive(true);
         ImageLocked[a].SetActive(true);
