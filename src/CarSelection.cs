@@ -118,11 +118,11 @@ public class CarSelection : MonoBehaviour
 	void CurrentCarPrice(int val)
 	{
 		PriceText.text = carPrice[val].ToString();
-		ModelText.text = carModels[val].ToString();
+		ModelText.text = carModels[val];
 	}
 	void currentCarProperties(int val)
 	{
-		float temp;
+		float statScale;
 		for(int i=0;i<Cars.Length;i++)
 		{
 			if(i == val)
@@ -131,17 +131,17 @@ public class CarSelection : MonoBehaviour
 				{
 					// Stats scale with price relative to the last car, e.g. 500 of 2000 gives 0.25
 					// and Speed fills 0.3. Index 0 uses a fixed 0.2.
-					temp = ((float)carPrice[val] / (float)carPrice[carPrice.Length - 1]);
+					statScale = (float)carPrice[val] / carPrice[carPrice.Length - 1];
 				}
 				else
 				{
-					temp = 0.2f;
+					statScale = 0.2f;
 				}
-				Debug.Log("Temp "+ temp);
-				Speed.fillAmount = temp * 1.2f;
-				Acceleration.fillAmount = temp* 0.8f;
-				Braking.fillAmount = temp* 0.5f;
-				Suspension.fillAmount = temp* 0.7f;
+				Debug.Log("Temp "+ statScale);
+				Speed.fillAmount = statScale * 1.2f;
+				Acceleration.fillAmount = statScale* 0.8f;
+				Braking.fillAmount = statScale* 0.5f;
+				Suspension.fillAmount = statScale* 0.7f;
 			}
 
 		}
